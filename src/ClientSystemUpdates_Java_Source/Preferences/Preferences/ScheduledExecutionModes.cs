@@ -1,0 +1,8 @@
+namespace Torritix.ClientSystemUpdate.Preferences
+{
+    public enum ScheduledExecutionModes
+    {
+        Off,
+        On
+    }
+}
