@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Configuration;
-using Torritix.ClientSystemUpdate.Configuration;
 using System.IO;
 using System.Threading;
 using System.Reflection;
