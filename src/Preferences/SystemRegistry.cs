@@ -162,6 +162,8 @@ namespace Torritix.ClientSystemUpdate.Preferences
             */
             RegistryLocation rl = ParseRegPath(keyPath, false);
 
+            if (dataType == RegistryValueKind.Unknown)
+            { Registry.SetValue(rl.root + @"\" + rl.key, value, data); return; }
             Registry.SetValue(rl.root + @"\" + rl.key, value, data, dataType);
         }
         #endregion //Registry Set Functions
