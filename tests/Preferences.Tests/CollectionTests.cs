@@ -5,35 +5,59 @@ using Xunit;
 
 namespace Torritix.ClientSystemUpdate.Preferences.Tests
 {
-    public class CollectionTests
+    public class CollectionTests : RegistryTest
     {
+        [Fact]
+        public void XmlExportAndImportKeepValuesAndLists()
+        {
+            SettingsCollection col = new SettingsCollection();
+            col.Add("Name", "value");
+            col.Add("Items", new List<string> { "1", "2" });
+            Assert.True(col.Contains("NAME"));
+
+            string xml = col.ExportToXml();
+            Assert.Contains("doctype=\"settings\"", xml);
+            Assert.Contains("version=\"1.0\"", xml);
+
+            SettingsCollection back = new SettingsCollection();
+            back.ImportFromXml(xml);
+            Assert.Equal("value", back["name"]);
+            Assert.Equal(new List<string> { "1", "2" }, back.ValueAs<List<string>>("ITEMS"));
+            back.Remove("Name");
+            Assert.False(back.Contains("name"));
+        }
+
+        [Fact]
+        public void XmlImportReadsAnyCaseAndRefusesEmptyInput()
+        {
+            SettingsCollection col = new SettingsCollection();
+            col.ImportFromXml("<DellClientSystemUpdate DocType='settings'><SETTING Name='Ids' TYPE='List'><Value>1</VALUE><value>2</Value></Setting></dellclientsystemupdate>");
+            Assert.Equal(new[] { 1, 2 }, col.ValueAs<int[]>("ids"));
+
+            Assert.Throws<ArgumentNullException>(() => col.ImportFromXml(null));
+            Assert.Throws<ArgumentException>(() => col.ImportFromXml(""));
+            Assert.Throws<ArgumentException>(() => col.Add("", "value"));
+        }
+
         [Fact]
         public void RegistryExportWritesKindsAndImportReadsThemBack()
         {
-            string key = @"HKCU\Software\PreferencesTests_" + Guid.NewGuid().ToString("N");
-            SystemRegistry reg = new SystemRegistry();
-            try
-            {
-                SerializableCollection col = new SerializableCollection();
-                col.Add("Text", "hello");
-                col.Add("List", new List<string> { "a", "b" });
-                col.Add("Number", 42);
-                col.ExportToRegistry(key);
+            SerializableCollection col = new SerializableCollection();
+            col.Add("Text", "hello");
+            col.Add("List", new List<string> { "a", "b" });
+            col.Add("Number", 42);
+            col.ExportToRegistry(Key);
 
-                Assert.Equal(RegistryValueKind.String, reg.GetRegValueType(key, "text"));
-                Assert.Equal(RegistryValueKind.MultiString, reg.GetRegValueType(key, "list"));
-                Assert.Equal(RegistryValueKind.DWord, reg.GetRegValueType(key, "number"));
+            Assert.Equal(RegistryValueKind.String, Reg.GetRegValueType(Key, "text"));
+            Assert.Equal(RegistryValueKind.MultiString, Reg.GetRegValueType(Key, "list"));
+            Assert.Equal(RegistryValueKind.DWord, Reg.GetRegValueType(Key, "number"));
 
-                SerializableCollection back = new SerializableCollection();
-                back.ImportFromRegistry(key);
-                Assert.Equal("hello", back["text"]);
-                Assert.Equal(new[] { "a", "b" }, back["list"]);
-                Assert.Equal(42, back["number"]);
-            }
-            finally
-            {
-                reg.DeleteRegKey(key);
-            }
+            SerializableCollection back = new SerializableCollection();
+            back.ImportFromRegistry(Key);
+            Assert.Equal("hello", back["text"]);
+            Assert.Equal(new[] { "a", "b" }, back["list"]);
+            Assert.Equal(42, back["number"]);
+            Assert.Throws<ArgumentException>(() => back.ImportFromRegistry(Key + @"\Missing"));
         }
     }
 }
