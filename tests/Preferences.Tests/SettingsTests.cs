@@ -71,15 +71,19 @@ namespace Torritix.ClientSystemUpdate.Preferences.Tests
             Assert.False(PreferencesSettingsProvider.CanSaveSettings());
         }
 
-        [Fact]
-        public void PolicyOverridesTheUserAndIsStoredEncrypted()
+        private static void SaveProxyServerThenSetAPolicyOnIt()
         {
             UserSettings.Default.ProxyServer = "user.example.local";
             UserSettings.Default.Save();
-
             SettingsCollection policy = new SettingsCollection();
             policy.Add("ProxyServer", "admin.example.local");
             UserSettings.Default.SetPolicy(policy);
+        }
+
+        [Fact]
+        public void PolicyOverridesTheUserAndIsStoredEncrypted()
+        {
+            SaveProxyServerThenSetAPolicyOnIt();
             UserSettings.Default.Reload();
             Assert.Equal("admin.example.local", UserSettings.Default.ProxyServer);
 
@@ -94,12 +98,7 @@ namespace Torritix.ClientSystemUpdate.Preferences.Tests
         [Fact]
         public void PolicyHeldSettingIsNotSavedAndTheStoredValueReturnsWithoutPolicy()
         {
-            UserSettings.Default.ProxyServer = "user.example.local";
-            UserSettings.Default.Save();
-            SettingsCollection policy = new SettingsCollection();
-            policy.Add("ProxyServer", "admin.example.local");
-            UserSettings.Default.SetPolicy(policy);
-
+            SaveProxyServerThenSetAPolicyOnIt();
             UserSettings.Default.ProxyServer = "changed.example.local";
             UserSettings.Default.Save();
             Assert.Equal("user.example.local", Reg.GetRegValue(Key + @"\proxyserver"));
