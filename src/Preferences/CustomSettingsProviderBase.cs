@@ -30,7 +30,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
             Cryptor c = new Cryptor("ENCRYPTION_KEY_PLACEHOLDER", true);
             try
             { return c.EncryptText(data); }
-            catch
+            catch (ArgumentException) //only empty text, which has nothing to encrypt
             { return data; }
         }
         #region Private Class Members
@@ -88,9 +88,10 @@ namespace Torritix.ClientSystemUpdate.Preferences
                 if (pv.IsDirty && pv.SerializedValue != null && !IsApplicationScoped(pv.Property))
                 {
                     //Encrypt the password before storing
+                    object value = pv.SerializedValue;
                     if (pv.Name.ToLower().Contains("password"))
-                    { pv.SerializedValue = TryEncrypt( pv.SerializedValue.ToString()); }
-                    SaveSetting(pv.Name, pv.SerializedValue);
+                    { value = TryEncrypt(value.ToString()); }
+                    SaveSetting(pv.Name, value);
                 }
             }
      

@@ -259,7 +259,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
 
                 if (key.key == null)
                 { return new List<string>(baseKey.GetSubKeyNames()); }
-                using (RegistryKey subkey = baseKey.OpenSubKey(key.key, true))
+                using (RegistryKey subkey = baseKey.OpenSubKey(key.key, false))
                 {
                     if (subkey == null)
                     { throw new SystemException("Registry Key Path Invalid"); }
@@ -287,7 +287,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
 
                 if (key.key == null)
                 { return new List<string>(baseKey.GetValueNames()); }
-                using (RegistryKey subkey = baseKey.OpenSubKey(key.key, true))
+                using (RegistryKey subkey = baseKey.OpenSubKey(key.key, false))
                 {
                     if (subkey == null)
                     { throw new SystemException("Registry Key Path Invalid"); }
@@ -315,8 +315,10 @@ namespace Torritix.ClientSystemUpdate.Preferences
 
                 if (key.key == null)
                 { return root.GetValueKind(key.value); }
-                using (RegistryKey subkey = root.OpenSubKey(key.key, true))
+                using (RegistryKey subkey = root.OpenSubKey(key.key, false))
                 {
+                    if (subkey == null)
+                    { throw new SystemException("Registry Key Path Invalid"); }
                     return subkey.GetValueKind(key.value);
                 }
             }
@@ -341,8 +343,10 @@ namespace Torritix.ClientSystemUpdate.Preferences
             {
                 if (key.key == null)
                 { return root.GetValueKind(key.value); }
-                using (RegistryKey subkey = root.OpenSubKey(key.key, true))
+                using (RegistryKey subkey = root.OpenSubKey(key.key, false))
                 {
+                    if (subkey == null)
+                    { throw new SystemException("Registry Key Path Invalid"); }
                     return subkey.GetValueKind(key.value);
                 }
             }

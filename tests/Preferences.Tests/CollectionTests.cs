@@ -23,6 +23,8 @@ namespace Torritix.ClientSystemUpdate.Preferences.Tests
             back.ImportFromXml(xml);
             Assert.Equal("value", back["name"]);
             Assert.Equal(new List<string> { "1", "2" }, back.ValueAs<List<string>>("ITEMS"));
+            col.Add("Numbers", new List<int> { 1, 2 });
+            Assert.Equal(new[] { 1, 2 }, col.ValueAs<int[]>("numbers"));
             back.Remove("Name");
             Assert.False(back.Contains("name"));
         }
@@ -46,17 +48,20 @@ namespace Torritix.ClientSystemUpdate.Preferences.Tests
             col.Add("Text", "hello");
             col.Add("List", new List<string> { "a", "b" });
             col.Add("Number", 42);
+            col.Add("Bytes", new byte[] { 1, 2, 3 });
             col.ExportToRegistry(Key);
 
             Assert.Equal(RegistryValueKind.String, Reg.GetRegValueType(Key, "text"));
             Assert.Equal(RegistryValueKind.MultiString, Reg.GetRegValueType(Key, "list"));
             Assert.Equal(RegistryValueKind.DWord, Reg.GetRegValueType(Key, "number"));
+            Assert.Equal(RegistryValueKind.Binary, Reg.GetRegValueType(Key, "bytes"));
 
             SerializableCollection back = new SerializableCollection();
             back.ImportFromRegistry(Key);
             Assert.Equal("hello", back["text"]);
             Assert.Equal(new[] { "a", "b" }, back["list"]);
             Assert.Equal(42, back["number"]);
+            Assert.Equal(new byte[] { 1, 2, 3 }, back["bytes"]);
             Assert.Throws<ArgumentException>(() => back.ImportFromRegistry(Key + @"\Missing"));
         }
     }

@@ -28,6 +28,8 @@ namespace Torritix.ClientSystemUpdate.Preferences.Tests
             Assert.Equal("gone", Reg.GetRegValue(sub + "/Number", "gone"));
             Reg.DeleteRegKey(sub);
             Assert.False(Reg.RegKeyExists(sub));
+            Assert.Throws<SystemException>(() => Reg.GetRegValueType(sub, "Text"));
+            Assert.Throws<SystemException>(() => Reg.GetRegValueType(sub + "/Text"));
         }
 
         [Fact]

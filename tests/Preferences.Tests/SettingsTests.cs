@@ -18,6 +18,8 @@ namespace Torritix.ClientSystemUpdate.Preferences.Tests
             UserSettings.Default.ProxyServer = "proxy.example.local";
             UserSettings.Default.ProxyPassword = "secret";
             UserSettings.Default.Save();
+            Assert.Equal("secret", UserSettings.Default.ProxyPassword);
+            UserSettings.Default.Save();
             UserSettings.Default.Reload();
 
             Assert.Equal("proxy.example.local", UserSettings.Default.ProxyServer);

@@ -135,7 +135,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
             }
             else if ((typeof(T) == typeof(int[])) || (typeof(T) == typeof(List<int>)))
             {
-                if ((value.GetType() == typeof(int[])) || (value.GetType() == typeof(List<int>)))
+                if (value.GetType() == typeof(T))
                 {
                     result = value;
                 }
@@ -372,7 +372,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
                 {
                     value = ((List<string>)value).ToArray();
                 }
-                else if ((value is IList) && !(value is string[]))
+                else if ((value is IList) && !(value is string[]) && !(value is byte[]))
                 {
                     List<string> lstValues = new List<string>();
                     foreach (object item in (IList)value)
