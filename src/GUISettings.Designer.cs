@@ -67,7 +67,6 @@ namespace Torritix.ClientSystemUpdate.Preferences {
         }
 
         private void SettingChangingEventHandler(object sender, global::System.Configuration.SettingChangingEventArgs e) {
-            object obj = e.NewValue;
         }
 
         private void SettingsSavingEventHandler(object sender, global::System.ComponentModel.CancelEventArgs e) {

@@ -410,8 +410,6 @@ namespace Torritix.ClientSystemUpdate.Preferences
 
         protected virtual string FixAttribute(string xml, string attributeName)
         {
-            MatchEvaluator fixAttribute = new MatchEvaluator(FixAttributeEvaluator);
-
             //
             // Convert attributes on document elements to lower case.  This is crude.
             //

@@ -52,7 +52,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
                     }
 
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     ret = false;
                 }

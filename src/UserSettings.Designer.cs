@@ -599,7 +599,6 @@ namespace Torritix.ClientSystemUpdate.Preferences {
 
         private void SettingChangingEventHandler(object sender, global::System.Configuration.SettingChangingEventArgs e)
         {
-            object newValue = e.NewValue;
             string strName = e.SettingName.ToLower();
 
             if (strName.Contains("password"))
