@@ -29,7 +29,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
         /// <summary>
         /// Initialization vector (it's only 16 characters!)
         /// </summary>
-        private const string INTI_VECTOR     = "IV_PLACEHOLDER16";
+        private const string INIT_VECTOR     = "IV_PLACEHOLDER16";
 
         /// <summary>
         /// Key Size in bytes (16, 24, 32)
@@ -74,7 +74,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
         /// </summary>
         public Cryptor()
         {
-            _initVectorBytes = Encoding.ASCII.GetBytes(INTI_VECTOR);
+            _initVectorBytes = Encoding.ASCII.GetBytes(INIT_VECTOR);
             _saltValueBytes = Encoding.ASCII.GetBytes(SALT_VALUE);
         }
         /// <summary>

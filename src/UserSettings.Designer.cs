@@ -617,13 +617,13 @@ namespace Torritix.ClientSystemUpdate.Preferences {
                 {
                     Default.Catalog = InternalSettings.Default.TorritixCatalogSymbol;
                 }
-                string[] strArray = new string[] { ",", ";" };
-                string[] strArray2 = Default.Catalog.Split(strArray, System.StringSplitOptions.RemoveEmptyEntries);
-                for (int i = 0; i < strArray2.Length; i++)
+                string[] separators = new string[] { ",", ";" };
+                string[] catalogPaths = Default.Catalog.Split(separators, System.StringSplitOptions.RemoveEmptyEntries);
+                for (int i = 0; i < catalogPaths.Length; i++)
                 {
-                    strArray2[i] = strArray2[i].Trim();
+                    catalogPaths[i] = catalogPaths[i].Trim();
                 }
-                return strArray2;
+                return catalogPaths;
             }
             set 
             {
