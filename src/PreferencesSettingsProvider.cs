@@ -171,9 +171,9 @@ namespace Torritix.ClientSystemUpdate.Preferences
         public static bool CanSaveSettings()
         {
             if (__mode == PreferencesSettingsProviderModes.SettingFileStorage)
-                return Torritix.ClientSystemUpdate.Preferences.SettingsCollectionFileSettingsProvider.CanSaveSettings();
+                return SettingsCollectionFileSettingsProvider.CanSaveSettings();
             else
-                return Torritix.ClientSystemUpdate.Preferences.RegistrySettingsProvider.CanSaveSettings();
+                return RegistrySettingsProvider.CanSaveSettings();
         }
 
         public static SettingsCollection SavedSettingsCollection
@@ -181,14 +181,14 @@ namespace Torritix.ClientSystemUpdate.Preferences
             get
             {
                 if (__mode == PreferencesSettingsProviderModes.SettingFileStorage)
-                    return Torritix.ClientSystemUpdate.Preferences.SettingsCollectionFileSettingsProvider.SavedSettingsCollection;
+                    return SettingsCollectionFileSettingsProvider.SavedSettingsCollection;
                 else
                     return RegistrySettingsProvider.SavedSettingsCollection;
             }
             set
             {
                 if (__mode == PreferencesSettingsProviderModes.SettingFileStorage)
-                    Torritix.ClientSystemUpdate.Preferences.SettingsCollectionFileSettingsProvider.SavedSettingsCollection = value;
+                    SettingsCollectionFileSettingsProvider.SavedSettingsCollection = value;
                 else
                     RegistrySettingsProvider.SavedSettingsCollection = value;
             }
@@ -196,8 +196,8 @@ namespace Torritix.ClientSystemUpdate.Preferences
 
         public static string SettingsFilePath
         {
-            get { return Torritix.ClientSystemUpdate.Preferences.SettingsCollectionFileSettingsProvider.SettingsFilePath; }
-            set { Torritix.ClientSystemUpdate.Preferences.SettingsCollectionFileSettingsProvider.SettingsFilePath = value; }
+            get { return SettingsCollectionFileSettingsProvider.SettingsFilePath; }
+            set { SettingsCollectionFileSettingsProvider.SettingsFilePath = value; }
         }
 
         public static string SettingsRegistryPath
@@ -244,7 +244,6 @@ namespace Torritix.ClientSystemUpdate.Preferences
 
         #endregion
 
-        // do not collapse to 1 line!
         public override void Initialize(string name, NameValueCollection col)
         {
             base.Initialize(name, col);
