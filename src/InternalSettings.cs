@@ -109,12 +109,12 @@ namespace Torritix.ClientSystemUpdate.Preferences
                 try
                 {
                     SystemRegistry reg = new SystemRegistry();
-                    string _path = reg.GetRegValue(this.RegistryInstallPath, string.Empty) as string;
+                    string installPath = reg.GetRegValue(this.RegistryInstallPath, string.Empty) as string;
                     
                     // If the file exists we've found our install path, use it
-                    if(_path.Length > 0 && File.Exists(Path.Combine(_path, AppExeFile)))
+                    if(installPath.Length > 0 && File.Exists(Path.Combine(installPath, AppExeFile)))
                     {
-                        path = _path;
+                        path = installPath;
                     }
                 }
                 catch { } // Keep the process directory if retrieving the install path fails
