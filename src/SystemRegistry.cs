@@ -223,16 +223,16 @@ namespace Torritix.ClientSystemUpdate.Preferences
         /// </param>
         public void DeleteRegValue(string pathWithVal)
         {
-            RegistryLocation key = ParseRegPath(pathWithVal);
-            using (RegistryKey root = GetRootKey(key.hive))
+            RegistryLocation rl = ParseRegPath(pathWithVal);
+            using (RegistryKey root = GetRootKey(rl.hive))
             {
-                if (key.key == null)
-                { root.DeleteValue(key.value); return; }
-                using (RegistryKey subkey = root.OpenSubKey(key.key, true))
+                if (rl.key == null)
+                { root.DeleteValue(rl.value); return; }
+                using (RegistryKey subkey = root.OpenSubKey(rl.key, true))
                 {
                     // check existence of the Key prior to attempting delete of the value
-                    if (subkey != null && subkey.GetValue(key.value, null) != null)
-                    { subkey.DeleteValue(key.value); }
+                    if (subkey != null && subkey.GetValue(rl.value, null) != null)
+                    { subkey.DeleteValue(rl.value); }
                 }
             }
         }
@@ -253,13 +253,13 @@ namespace Torritix.ClientSystemUpdate.Preferences
         /// <returns></returns>
         public List<string> GetRegSubKeys(string keyPath)
         {
-            RegistryLocation key = ParseRegPath(keyPath, false);
-            using (RegistryKey baseKey = GetRootKey(key.hive))
+            RegistryLocation rl = ParseRegPath(keyPath, false);
+            using (RegistryKey baseKey = GetRootKey(rl.hive))
             {
 
-                if (key.key == null)
+                if (rl.key == null)
                 { return new List<string>(baseKey.GetSubKeyNames()); }
-                using (RegistryKey subkey = baseKey.OpenSubKey(key.key, false))
+                using (RegistryKey subkey = baseKey.OpenSubKey(rl.key, false))
                 {
                     if (subkey == null)
                     { throw new SystemException("Registry Key Path Invalid"); }
@@ -281,13 +281,13 @@ namespace Torritix.ClientSystemUpdate.Preferences
         /// <returns></returns>
         public List<string> GetRegKeyValues(string keyPath)
         {
-            RegistryLocation key = ParseRegPath(keyPath, false);
-            using (RegistryKey baseKey = GetRootKey(key.hive))
+            RegistryLocation rl = ParseRegPath(keyPath, false);
+            using (RegistryKey baseKey = GetRootKey(rl.hive))
             {
 
-                if (key.key == null)
+                if (rl.key == null)
                 { return new List<string>(baseKey.GetValueNames()); }
-                using (RegistryKey subkey = baseKey.OpenSubKey(key.key, false))
+                using (RegistryKey subkey = baseKey.OpenSubKey(rl.key, false))
                 {
                     if (subkey == null)
                     { throw new SystemException("Registry Key Path Invalid"); }
@@ -309,17 +309,17 @@ namespace Torritix.ClientSystemUpdate.Preferences
         /// <returns>Enumeration RegistryValueKind</returns>
         public RegistryValueKind GetRegValueType(string pathWithVal)
         {
-            RegistryLocation key = ParseRegPath(pathWithVal);
-            using (RegistryKey root = GetRootKey(key.hive))
+            RegistryLocation rl = ParseRegPath(pathWithVal);
+            using (RegistryKey root = GetRootKey(rl.hive))
             {
 
-                if (key.key == null)
-                { return root.GetValueKind(key.value); }
-                using (RegistryKey subkey = root.OpenSubKey(key.key, false))
+                if (rl.key == null)
+                { return root.GetValueKind(rl.value); }
+                using (RegistryKey subkey = root.OpenSubKey(rl.key, false))
                 {
                     if (subkey == null)
                     { throw new SystemException("Registry Key Path Invalid"); }
-                    return subkey.GetValueKind(key.value);
+                    return subkey.GetValueKind(rl.value);
                 }
             }
         }
@@ -337,17 +337,17 @@ namespace Torritix.ClientSystemUpdate.Preferences
         /// <returns></returns>
         public RegistryValueKind GetRegValueType(string keyPath, string value)
         {
-            RegistryLocation key = ParseRegPath(keyPath, false);
-            key.value = value;
-            using (RegistryKey root = GetRootKey(key.hive))
+            RegistryLocation rl = ParseRegPath(keyPath, false);
+            rl.value = value;
+            using (RegistryKey root = GetRootKey(rl.hive))
             {
-                if (key.key == null)
-                { return root.GetValueKind(key.value); }
-                using (RegistryKey subkey = root.OpenSubKey(key.key, false))
+                if (rl.key == null)
+                { return root.GetValueKind(rl.value); }
+                using (RegistryKey subkey = root.OpenSubKey(rl.key, false))
                 {
                     if (subkey == null)
                     { throw new SystemException("Registry Key Path Invalid"); }
-                    return subkey.GetValueKind(key.value);
+                    return subkey.GetValueKind(rl.value);
                 }
             }
         }
@@ -365,8 +365,8 @@ namespace Torritix.ClientSystemUpdate.Preferences
         /// <returns></returns>
         public bool RegKeyExists(string keyPath)
         {
-            RegistryLocation key = ParseRegPath(keyPath, false);
-            return RegKeyExists(key);
+            RegistryLocation rl = ParseRegPath(keyPath, false);
+            return RegKeyExists(rl);
         }
         private bool RegKeyExists(RegistryLocation regLoc)
         {
@@ -431,10 +431,10 @@ namespace Torritix.ClientSystemUpdate.Preferences
             /* find the last element in word array and record its location */
             int count = words.GetUpperBound(0);
 
-            RegistryLocation registrykey = new RegistryLocation();
+            RegistryLocation rl = new RegistryLocation();
 
             /* find out what root we have as our first word and set the Hive accordingly to this */
-            TranslateHive(words[0], ref registrykey);
+            TranslateHive(words[0], ref rl);
 
             /* find out the location of the end of the 'root' string in the path, which
              * is to say our registry hive identifier ends with the first backslash whether it
@@ -447,29 +447,29 @@ namespace Torritix.ClientSystemUpdate.Preferences
                 /* assume the last word in the path is the value name */
                 if (count > 1)
                 {
-                    registrykey.value = words[count];
+                    rl.value = words[count];
                     /* key path is everything between the initial backlash and the teriminal backslash and 
                     * name of the value. The key path cannot be presumed, since the name of the value may also
                     * appear in the key path, being identical to the name of a sub key.
                     */
-                    registrykey.key = path.Substring(rootlen + 1, path.Length - rootlen - registrykey.value.Length - 2);
+                    rl.key = path.Substring(rootlen + 1, path.Length - rootlen - rl.value.Length - 2);
                 }
                 else if (count > 0)
                 {
                     /* the value lies directly under the root registry hive */
-                    registrykey.value = words[count];
+                    rl.value = words[count];
                 }
             }
             else
             {
                 if (count > 0)
                 {
-                    registrykey.value = string.Empty;
-                    registrykey.key = path.Substring(rootlen + 1, path.Length - rootlen - 1);
+                    rl.value = string.Empty;
+                    rl.key = path.Substring(rootlen + 1, path.Length - rootlen - 1);
                 }
             }
 
-            return registrykey;
+            return rl;
         }
 
         private void TranslateHive(string name, ref RegistryLocation loc)
