@@ -1,7 +1,6 @@
 namespace Torritix.ClientSystemUpdate.Preferences {
-    using Torritix.ClientSystemUpdate.Preferences;
 
-    [global::System.Configuration.SettingsProviderAttribute(typeof(Torritix.ClientSystemUpdate.Preferences.PreferencesSettingsProvider))]
+    [global::System.Configuration.SettingsProviderAttribute(typeof(PreferencesSettingsProvider))]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "10.0.0.0")]
     public sealed class GUISettings : global::System.Configuration.ApplicationSettingsBase {
 
