@@ -110,7 +110,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
             {
                 if (value == null)
                 {
-                    throw new ArgumentNullException("Null string value.", "Value");
+                    throw new ArgumentNullException("value", "Null string value.");
                 }
                 _passPhrase = value;
                 _keyBytes = null;
@@ -139,7 +139,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
         public byte[] DecryptBytes(byte[] bytes)
         {
             if (bytes == null)
-            { throw new ArgumentNullException("Null Byte Array.", "bytes"); }
+            { throw new ArgumentNullException("bytes", "Null Byte Array."); }
 
             if (bytes.Length == 0)
             { throw new ArgumentException("Zero Length Byte Array.", "bytes"); }
@@ -158,7 +158,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
         public String DecryptText(String text)
         {
             if (text == null)
-            { throw new ArgumentNullException("Null Text String.", "text"); }
+            { throw new ArgumentNullException("text", "Null Text String."); }
             if (text.Length == 0)
             { throw new ArgumentException("Text String Empty.", "text"); }
 
@@ -184,7 +184,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
         public byte[] EncryptBytes(byte[] bytes)
         {
             if (bytes == null)
-            { throw new ArgumentNullException("Null Byte Array.", "bytes"); }
+            { throw new ArgumentNullException("bytes", "Null Byte Array."); }
 
             if (bytes.Length == 0)
             { throw new ArgumentException("Zero Length Byte Array.", "bytes"); }
@@ -203,7 +203,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
         public string EncryptText(string text)
         {
             if (text == null)
-            { throw new ArgumentNullException("Null Text String.", "text"); }
+            { throw new ArgumentNullException("text", "Null Text String."); }
             if (text.Length == 0)
             { throw new ArgumentException("Text String Empty.", "text"); }
 

@@ -37,7 +37,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
             {
                 if (value == null)
                 {
-                    throw new ArgumentNullException(string.Format("Cannot set item {0} as null value.", name));
+                    throw new ArgumentNullException("value", string.Format("Cannot set item {0} as null value.", name));
                 }
 
                 this.Dictionary[name.ToLower()] = value;
@@ -58,12 +58,12 @@ namespace Torritix.ClientSystemUpdate.Preferences
         {
             if (string.IsNullOrEmpty(name))
             {
-                throw new ArgumentException("name", "Name cannot be null or empty string.");
+                throw new ArgumentException("Name cannot be null or empty string.", "name");
             }
 
             if (value == null)
             {
-                throw new ArgumentException("value", string.Format("Cannot add item {0} as null value.", name));
+                throw new ArgumentException(string.Format("Cannot add item {0} as null value.", name), "value");
             }
 
             this.Dictionary.Add(name.ToLower(), value);
@@ -92,6 +92,10 @@ namespace Torritix.ClientSystemUpdate.Preferences
 
             if (value == null)
             {
+                if (typeof(T).IsValueType)
+                {
+                    throw new ArgumentException(string.Format("Item {0} not found.", name), "name");
+                }
                 result = null;
             }
             else if (typeof(T) == typeof(string))
@@ -237,11 +241,11 @@ namespace Torritix.ClientSystemUpdate.Preferences
             {
                 if (xml == null)
                 {
-                    throw new ArgumentNullException("Null XML String.", "xml");
+                    throw new ArgumentNullException("xml", "Null XML String.");
                 }
                 else
                 {
-                    throw new ArgumentException("XML String Empty.", "text");
+                    throw new ArgumentException("XML String Empty.", "xml");
                 }
             }
 

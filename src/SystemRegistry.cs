@@ -186,7 +186,9 @@ namespace Torritix.ClientSystemUpdate.Preferences
             RegistryLocation rl = ParseRegPath(keyPath, false);
             using (RegistryKey root = GetRootKey(rl.hive))
             {
-                root.CreateSubKey(rl.key);
+                using (RegistryKey subkey = root.CreateSubKey(rl.key))
+                {
+                }
             }
         }
 
@@ -474,7 +476,7 @@ namespace Torritix.ClientSystemUpdate.Preferences
 
         private void TranslateHive(string name, ref RegistryLocation loc)
         {
-            switch (name.ToUpper()) // ensure we can handle lower case, mixed, upper case equally in conditional comparisons
+            switch (name.ToUpperInvariant()) // ensure we can handle lower case, mixed, upper case equally in conditional comparisons
             {
                 // check for windows long name or abbreviation to find regkey root element
                 case "HKEY_LOCAL_MACHINE":

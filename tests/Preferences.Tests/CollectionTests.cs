@@ -36,9 +36,11 @@ namespace Torritix.ClientSystemUpdate.Preferences.Tests
             col.ImportFromXml("<DellClientSystemUpdate DocType='settings'><SETTING Name='Ids' TYPE='List'><Value>1</VALUE><value>2</Value></Setting></dellclientsystemupdate>");
             Assert.Equal(new[] { 1, 2 }, col.ValueAs<int[]>("ids"));
 
-            Assert.Throws<ArgumentNullException>(() => col.ImportFromXml(null));
-            Assert.Throws<ArgumentException>(() => col.ImportFromXml(""));
-            Assert.Throws<ArgumentException>(() => col.Add("", "value"));
+            Assert.Equal("xml", Assert.Throws<ArgumentNullException>(() => col.ImportFromXml(null)).ParamName);
+            Assert.Equal("xml", Assert.Throws<ArgumentException>(() => col.ImportFromXml("")).ParamName);
+            Assert.Equal("name", Assert.Throws<ArgumentException>(() => col.Add("", "value")).ParamName);
+            Assert.Equal("value", Assert.Throws<ArgumentException>(() => col.Add("other", null)).ParamName);
+            Assert.Equal("name", Assert.Throws<ArgumentException>(() => col.ValueAs<int>("missing")).ParamName);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Security.Cryptography;
 using Microsoft.Win32;
 using Xunit;
@@ -38,6 +39,17 @@ namespace Torritix.ClientSystemUpdate.Preferences.Tests
             Reg.SetRegValue(Key.Replace("HKCU", "HKEY_CURRENT_USER") + @"\Value", "long");
             Assert.Equal("long", Reg.GetRegValue(Key.Replace("HKCU", "hkcu") + @"\Value"));
             Assert.Throws<ArgumentException>(() => Reg.RegKeyExists(@"HKXX\Software"));
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+                Assert.False(Reg.RegKeyExists(@"hkey_local_machine\Software\PreferencesTests_Missing"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -66,6 +78,7 @@ namespace Torritix.ClientSystemUpdate.Preferences.Tests
 
             Assert.Throws<ArgumentException>(() => cryptor.EncryptText(""));
             Assert.Throws<ArgumentException>(() => cryptor.DecryptText(""));
+            Assert.Equal("value", Assert.Throws<ArgumentNullException>(() => cryptor.EncryptionKey = null).ParamName);
         }
     }
 }
